@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class GUICoinLabel : MonoBehaviour
+{
+    void Start()
+    {
+        int new_coin = GameObject.Find("DATABASE").GetComponent<GameDB>()._GetCoin();
+        // "##,#" adds group separators, e.g. 12500 becomes "12,500".
+        gameObject.GetComponent<UILabel>().text = new_coin.ToString("##,#");
+    }
+
+    void OnEnable() {
+        // Subscribed on enable but removed only on destroy.
+        GameDB._OnRefreshCoin += CoinDB__OnRefreshCoin;
+    }
+    void OnDestroy()
+    {
+        GameDB._OnRefreshCoin -= CoinDB__OnRefreshCoin;
+    }
+    void CoinDB__OnRefreshCoin(int Coin)
+    {
+        gameObject.GetComponent<UILabel>().text = Coin.ToString("##,#");
+    }
+}
