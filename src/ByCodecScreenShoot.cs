@@ -62,7 +62,7 @@ public class ByCodecScreenShoot : MonoBehaviour {
         byte[] bytes = screenShot.EncodeToPNG();
 
         // For example, "C:\shots" with "screen_3" gives C:\shots\screen_3.png.
-        string fullPath = filePath + "\\" + filename + ".png";
+        string fullPath = Path.Combine(filePath, filename + ".png");
 
         System.IO.File.WriteAllBytes(fullPath, bytes);
     }
