@@ -105,7 +105,7 @@ namespace UnityEngine
         // activation, then OnEnable or OnDisable as it is switched.
         internal void Sync()
         {
-            if (destroyed || !gameObject.live) return;
+            if (destroyed || !gameObject.live || Engine.building > 0) return;
             if (gameObject.activeInHierarchy && !awoken) { awoken = true; Engine.Send(this, "Awake"); }
             bool on = gameObject.activeInHierarchy && Enabled && !destroyed;
             if (on && !enabledSent) { enabledSent = true; Engine.Send(this, "OnEnable"); }
@@ -183,7 +183,10 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> live = new List<GameObject>();
         internal static readonly List<(MonoBehaviour target, string method, float due)> invokes = new List<(MonoBehaviour, string, float)>();
-        static int building;
+        internal static int building;
+
+        /// <summary>The objects in the loaded scenes.</summary>
+        public static IEnumerable<GameObject> Objects => live.ToArray();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
         internal static void Send(Component c, string methodName, object[] args = null)
