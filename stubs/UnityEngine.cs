@@ -236,15 +236,15 @@ namespace UnityEngine
             for (bool more = true; more;)
             {
                 more = false;
+                // Checked as each is reached: an earlier Start may have switched a later one off.
                 foreach (var c in Components().Where(c => c.enabledSent && !c.started && c is MonoBehaviour))
                 {
-                    if (!c.enabledSent || c.destroyed) continue;
                     c.started = more = true;
                     Send(c, "Start");
                 }
             }
-            foreach (var c in Components().Where(c => c.started))
-                if (c.enabledSent && !c.destroyed) Send(c, "Update");
+            foreach (var c in Components().Where(c => c.started && c.enabledSent))
+                Send(c, "Update");
             foreach (var due in invokes.Where(i => i.due <= Time.time).ToArray())
             {
                 invokes.Remove(due);

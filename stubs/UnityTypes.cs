@@ -16,7 +16,6 @@ namespace UnityEngine
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
     }
 
     public struct Quaternion
@@ -118,7 +117,6 @@ namespace UnityEngine
     public class AsyncOperation
     {
         public float progress { get; internal set; }
-        public bool isDone => progress >= 1;
     }
 
     public class Collider : Component { }
@@ -126,7 +124,6 @@ namespace UnityEngine
     public struct ContactPoint
     {
         public Collider thisCollider { get; set; }
-        public Collider otherCollider { get; set; }
     }
 
     public class Collision
@@ -157,9 +154,8 @@ namespace UnityEngine
     public class RenderTexture : Object
     {
         public static RenderTexture active;
-        public readonly int width, height;
         internal Color32 fill;
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+        public RenderTexture(int width, int height, int depth) { }
     }
 
     /// <summary>A renderer is not rebuilt: Render fills the target with the background colour.</summary>
@@ -207,7 +203,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
     }
 
     public static class SceneManager
@@ -236,7 +231,7 @@ namespace UnityEngine.SceneManagement
             if (requested is not var (name, operation)) return;
             requested = null;
             Engine.UnloadScene();
-            active = new Scene { name = name, buildIndex = Array.IndexOf(scenes, name) };
+            active = new Scene { name = name };
             Engine.Build(() => builder(name));
             operation.progress = 1;
         }

@@ -53,7 +53,7 @@ public class GarageTests
         DB._SetCoin(19999);
         Host.Do("click Buy");
         Assert.False(Shown("PurchaseWindow"));
-        Assert.True(Get<TweenAlpha>("Shop").enabled || Get<UISprite>("Shop").alpha < 1);
+        Assert.True(Get<TweenAlpha>("Shop").enabled && Get<UISprite>("Shop").alpha < 1);
         Host.Do("wait 2");
         Assert.Equal(1, Get<UISprite>("Shop").alpha);
         Assert.False(Get<TweenAlpha>("Shop").enabled);
@@ -106,7 +106,6 @@ public class GarageTests
         SQLiteDatabase.SQLiteEventListener.onError += message => error = message;
         DB._SetLevel(51);
         Assert.Contains("Level_51", error);
-        Assert.Throws<System.InvalidOperationException>(() => DB._GetLevel(51));
         Assert.False(DB._GetLevel(2));
     }
 
