@@ -36,6 +36,7 @@ public static class Host
         var words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
         var argument = words.Length > 1 ? words[1].Trim() : "";
         var car = PlayerCar();
+        var coll = car?.transform.Find("COLL").gameObject.GetComponent<Collider>();
         bool isNumber = float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out float number);
         switch (words.FirstOrDefault())
         {
@@ -43,14 +44,13 @@ public static class Host
                 target.SendMessage("OnClick");
                 break;
             case "hit" when car != null && isNumber:
-                var coll = car.transform.Find("COLL").gameObject.GetComponent<Collider>();
                 car.SendMessage("OnCollisionEnter", new Collision
                 {
                     contacts = new[] { new ContactPoint { thisCollider = coll } }, relativeVelocity = new Vector3(number, 0, 0)
                 });
                 break;
             case "cross" when car != null && (argument == "start" || argument == "finish"):
-                VisibleNamed(argument == "start" ? "StartLine" : "FinishLine").SendMessage("OnTriggerEnter", car.transform.Find("COLL").gameObject.GetComponent<Collider>());
+                VisibleNamed(argument == "start" ? "StartLine" : "FinishLine").SendMessage("OnTriggerEnter", coll);
                 break;
             case "rpm" when car != null && isNumber:
                 car.GetComponent<CarController>().carRpm = number;
