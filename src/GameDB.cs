@@ -87,6 +87,11 @@ public class GameDB : MonoBehaviour
             created = true;
             Debug.Log("Awake: " + this.gameObject);
         }
+        else
+        {
+            // A copy from a scene loaded again goes, so one GameDB holds the readers.
+            Destroy(this.gameObject);
+        }
     }
 
     void OnApplicationQuit( )

@@ -76,6 +76,9 @@ public class GarageTests
     public void SavedGame_OutlastsARestart()
     {
         Start();
+        // The database object loaded a second time, as a scene holding it would: one stays.
+        UnityEngine.Object.Instantiate(Get<Garage>("Garage").DATABASE_PREF);
+        Assert.Single(Engine.Objects, go => go.name == "DATABASE");
         Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Save, "GAME.db")));
         Assert.Equal(65000, DB._GetCoin());
         Assert.Equal((1, true, true), (DB._GetControlType(), DB._GetSFX(), DB._GetMusic()));
