@@ -5,8 +5,8 @@ public class GUICoinLabel : MonoBehaviour
     void Start()
     {
         int new_coin = GameObject.Find("DATABASE").GetComponent<GameDB>()._GetCoin();
-        // "##,#" adds group separators, e.g. 12500 becomes "12,500".
-        gameObject.GetComponent<UILabel>().text = new_coin.ToString("##,#");
+        // "#,0" adds group separators, e.g. 12500 becomes "12,500", and shows 0 as "0".
+        gameObject.GetComponent<UILabel>().text = new_coin.ToString("#,0");
     }
 
     void OnEnable() {
@@ -19,6 +19,6 @@ public class GUICoinLabel : MonoBehaviour
     }
     void CoinDB__OnRefreshCoin(int Coin)
     {
-        gameObject.GetComponent<UILabel>().text = Coin.ToString("##,#");
+        gameObject.GetComponent<UILabel>().text = Coin.ToString("#,0");
     }
 }
