@@ -55,11 +55,14 @@ public class ByCodecScreenShoot : MonoBehaviour {
 
         screenShot.ReadPixels(new Rect(0, 0, resWidthN, resHeightN), 0, 0);
 
-        // Detach so the camera draws to the screen again.
+        // Detach so the camera draws to the screen again, then free both textures. DestroyImmediate,
+        // as Destroy is refused in edit mode.
         myCamera.targetTexture = null;
         RenderTexture.active = null;
+        DestroyImmediate(cameraTexture);
 
         byte[] bytes = screenShot.EncodeToPNG();
+        DestroyImmediate(screenShot);
 
         // For example, "C:\shots" with "screen_3" gives C:\shots\screen_3.png.
         string fullPath = Path.Combine(filePath, filename + ".png");

@@ -29,6 +29,8 @@ namespace UnityEngine
             else if (obj is Component c) { c.Destroy(); c.gameObject.components.Remove(c); }
         }
 
+        public static void DestroyImmediate(Object obj) => Destroy(obj);
+
         public static void DontDestroyOnLoad(Object obj) =>
             ((obj as Component)?.gameObject ?? (GameObject)obj).transform.root.gameObject.kept = true;
     }
