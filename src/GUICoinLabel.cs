@@ -10,7 +10,9 @@ public class GUICoinLabel : MonoBehaviour
     }
 
     void OnEnable() {
-        // Subscribed on enable but removed only on destroy.
+        // Subscribed once however often the label is enabled (the pause panel hides it), and
+        // removed on destroy, so no handler outlives the label.
+        GameDB._OnRefreshCoin -= CoinDB__OnRefreshCoin;
         GameDB._OnRefreshCoin += CoinDB__OnRefreshCoin;
     }
     void OnDestroy()
