@@ -338,8 +338,7 @@ public class GameDB : MonoBehaviour
 
     public int _GetCoin()
     {
-        int Coin = CoinDBReader.GetIntValue("coin");
-        return Coin;
+        return CoinDBReader.GetIntValue("coin");
     }
     /// <summary>
     /// Starts from the balance in the current reader row. _SetCoin writes row Id 0 and re-reads it.

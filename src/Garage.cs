@@ -83,7 +83,7 @@ public class Garage : MonoBehaviour
         // Reuses an existing DATABASE object so only one GameDB is created across scenes.
         if (GameObject.Find("DATABASE") == null)
         {
-            GameObject DBPref = Instantiate(DATABASE_PREF) as GameObject;
+            GameObject DBPref = Instantiate(DATABASE_PREF);
             cDB = DBPref.GetComponent<GameDB>();
         }
         else

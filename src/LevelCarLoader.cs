@@ -17,8 +17,8 @@ public class LevelCarLoader : MonoBehaviour {
 	public void LoadAscCar(string carName)
     {
 		// carName must match a prefab under a Resources/CARS folder.
-		Object loadedObj = Resources.Load("CARS/" + carName, typeof(GameObject)) as GameObject;
-		GameObject CarObject = Instantiate(loadedObj as GameObject, CreatePoint.transform.position, CreatePoint.transform.rotation) as GameObject;
+		GameObject loadedObj = Resources.Load("CARS/" + carName, typeof(GameObject)) as GameObject;
+		GameObject CarObject = Instantiate(loadedObj, CreatePoint.transform.position, CreatePoint.transform.rotation);
 		// Instantiate names the copy with a "(Clone)" suffix, so this restores the prefab's name.
 		CarObject.name = loadedObj.name;
 		CarObject.GetComponent<CarColorPalet>().ExternalRefreshColor();
