@@ -28,9 +28,7 @@ public class GUIDamageView : MonoBehaviour {
     /// </summary>
     void CarDamage__OnDamage(float damage)
     {
-        int temp = Mathf.RoundToInt(damage);
-        temp *= 10;
-        GetComponent<UILabel>().text = crashKey + " " + temp;
+        GetComponent<UILabel>().text = crashKey + " " + Mathf.RoundToInt(damage) * 10;
         tAlpha.from = 1f;
         // Restarts the fade from full alpha on every hit.
         tAlpha.ResetToBeginning();
