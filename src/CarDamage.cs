@@ -24,14 +24,14 @@ public class CarDamage : MonoBehaviour
         {
             // Speeds are rounded and anything below 5 is ignored. A 7.4 hit adds 7 to carDamage
             // and raises _OnDamage(7).
-            float rl = Mathf.Round(collision.relativeVelocity.magnitude);
-            if (rl >= 5)
+            float hitSpeed = Mathf.Round(collision.relativeVelocity.magnitude);
+            if (hitSpeed >= 5)
             {
                 // damage calculate
-                carDamage += rl;
+                carDamage += hitSpeed;
                 if (_OnDamage!=null)
                 {
-                    _OnDamage(rl);
+                    _OnDamage(hitSpeed);
                 }
             }
         }

@@ -12,14 +12,14 @@ public class GUICoinLabel : MonoBehaviour
     void OnEnable() {
         // Subscribed once however often the label is enabled (the pause panel hides it), and
         // removed on destroy, so no handler outlives the label.
-        GameDB._OnRefreshCoin -= CoinDB__OnRefreshCoin;
-        GameDB._OnRefreshCoin += CoinDB__OnRefreshCoin;
+        GameDB._OnRefreshCoin -= GameDB__OnRefreshCoin;
+        GameDB._OnRefreshCoin += GameDB__OnRefreshCoin;
     }
     void OnDestroy()
     {
-        GameDB._OnRefreshCoin -= CoinDB__OnRefreshCoin;
+        GameDB._OnRefreshCoin -= GameDB__OnRefreshCoin;
     }
-    void CoinDB__OnRefreshCoin(int Coin)
+    void GameDB__OnRefreshCoin(int Coin)
     {
         gameObject.GetComponent<UILabel>().text = Coin.ToString("#,0");
     }

@@ -527,10 +527,10 @@ public class GameDB : MonoBehaviour
 
         int indx = SettingDBReader.GetIntValue("Id");
 
-        string B = "False";
+        string storedValue = "False";
         if (val == true)
         {
-            B = "True";
+            storedValue = "True";
         }
 
         // insert
@@ -539,7 +539,7 @@ public class GameDB : MonoBehaviour
 
         pair = new SQLiteDB.DB_DataPair();
         pair.fieldName = "Sfx";
-        pair.value = B;
+        pair.value = storedValue;
         inserts.Add(pair);
 
         SQLiteDB.DB_ConditionPair pair_c;
@@ -579,10 +579,10 @@ public class GameDB : MonoBehaviour
         }
         int indx = SettingDBReader.GetIntValue("Id");
 
-        string B = "False";
+        string storedValue = "False";
         if (val == true)
         {
-            B = "True";
+            storedValue = "True";
 
         }
         // insert
@@ -591,7 +591,7 @@ public class GameDB : MonoBehaviour
 
         pair = new SQLiteDB.DB_DataPair();
         pair.fieldName = "Music";
-        pair.value = B;
+        pair.value = storedValue;
         inserts.Add(pair);
 
         SQLiteDB.DB_ConditionPair pair_c;
